@@ -35,15 +35,17 @@ namespace game
 
             // SETS UP THE MAZE AND DISPLAYS IT.
             readData(maze);
+            Console.Clear();
             printMaze(maze);
 
             // Must be filled by readplayer before any move, because the move methods draw from it.
             char[,] player = new char[5, 7];
 
-            // READS DATA FROM THE FILES AND PRINTS THE SPRITE OF THE ENEMY.
+            // READS DATA FROM THE FILES AND PRINTS THE SPRITES OF THE ENEMY AND THE PLAYER.
             readplayer(player);
             readenemy(enemy);
-            printenemy(enemy, ref enemyY, ref enemyX);
+            printenemy(enemy, ref enemyX, ref enemyY);
+            printplayer(player, maze, ref playerX, ref playerY);
 
             while (true)
             {
@@ -317,10 +319,10 @@ namespace game
         static void printScore()
         {
             // Column 103 is just right of the 103-column maze print, so the score never overlaps
-            // the maze. WriteLine moves the cursor, and every later draw sets its own position
-            // first.
+            // the maze. The trailing space blanks the last digit of a longer score. WriteLine moves
+            // the cursor, and every later draw sets its own position first.
             Console.SetCursorPosition(103, 13);
-            Console.WriteLine("Score: " + score);
+            Console.WriteLine("Score: " + score + " ");
         }
         // SCORE+1
         static void calculateScore()
