@@ -122,10 +122,10 @@ namespace game
             int row = 0;
             while ((line = sr.ReadLine()) != null)
             {
-                for (int col = 0; col < 6; col++)
+                for (int col = 0; col < 7; col++)
                 {
-                    // Only 6 of the 7 sprite columns are read, so column 6 keeps '\0'. A sprite
-                    // file with more than 5 lines, or a line shorter than 6 characters, throws.
+                    // A sprite file with more than 5 lines, or a line shorter than 7 characters,
+                    // throws.
                     player[row, col] = line[col];
                 }
                 row++;
@@ -144,6 +144,8 @@ namespace game
                     // (playerX, playerY) in console columns and rows.
                     Console.SetCursorPosition(playerX + j, playerY + i);
                     Console.Write(player[i, j]);
+                    // THE ERASE LEAVES THIS CELL BLANK, SO IT IS BLANKED IN THE MAZE TOO.
+                    maze[playerY + i, playerX + j] = ' ';
                 }
             }
         }
@@ -162,15 +164,15 @@ namespace game
             current3 = maze[playerY - 1, playerX + 2];
             current4 = maze[playerY - 1, playerX + 3];
             current5 = maze[playerY - 1, playerX + 4];
-            // Only space, comma and dot count as open floor. Any other character in the probed row
-            // blocks the move, and nothing changes.
-            if ((current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
+            // Only space, comma and dot count as open floor. Any other character in the two rows
+            // above the full 7-column sprite blocks the move, and nothing changes.
+            if (isFloor(maze, playerX, playerY - 2, 7, 2) && (current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
             {
                 eraseplayer(player, ref playerX, ref playerY);
                 playerY -= 1;
                 // The score changes only when all five probed cells are dots. A row mixing dots,
-                // commas and spaces lets the player through without touching the score. The maze
-                // is never altered, so crossing the same dotted row again scores again.
+                // commas and spaces lets the player through without touching the score. The
+                // player clears the cells it covers, so the same row does not score again.
                 if (current1 == '.' && current2 == '.' && current3 == '.' && current4 == '.' && current5 == '.')
                 {
 
@@ -185,7 +187,7 @@ namespace game
 
 
                 // Erase, step and redraw run a second time, so an accepted up move shifts the
-                // sprite two rows while only the first target row was checked.
+                // sprite two rows. Both target rows were checked above.
                 Console.SetCursorPosition(playerX, playerY);
                 eraseplayer(player, ref playerX, ref playerY);
                 playerY -= 1;
@@ -206,6 +208,21 @@ namespace game
                 }
             }
         }
+        // TRUE WHEN EVERY CELL OF THE width BY height AREA FROM (x, y) IS SPACE, COMMA OR DOT.
+        static bool isFloor(char[,] maze, int x, int y, int width, int height)
+        {
+            for (int i = y; i < y + height; i++)
+            {
+                for (int j = x; j < x + width; j++)
+                {
+                    if (maze[i, j] != ' ' && maze[i, j] != ',' && maze[i, j] != '.')
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
         static void moveplayerdown(char[,] maze, char[,] player, ref int playerX, ref int playerY)
         {
             Console.SetCursorPosition(playerX, playerY);
@@ -215,13 +232,13 @@ namespace game
             char current4;
             char current5;
             // The sprite is 5 rows tall, rows playerY to playerY+4, and this move advances two
-            // rows. The check therefore looks at playerY+6, the lowest row it will reach.
+            // rows. The check therefore looks at playerY+5 and playerY+6, the rows it will reach.
             current1 = maze[playerY + 6, playerX];
             current2 = maze[playerY + 6, playerX + 1];
             current3 = maze[playerY + 6, playerX + 2];
             current4 = maze[playerY + 6, playerX + 3];
             current5 = maze[playerY + 6, playerX + 4];
-            if ((current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
+            if (isFloor(maze, playerX, playerY + 5, 7, 2) && (current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
             {
                 eraseplayer(player, ref playerX, ref playerY);
                 playerY += 1;
@@ -250,14 +267,14 @@ namespace game
             char current3;
             char current4;
             char current5;
-            // Moving left checks the column to the left, playerX-1, for rows playerY+1 to
-            // playerY+4. The top row uses the player's own cell.
-            current1 = maze[playerY, playerX];
+            // Moving left checks the two columns to the left, playerX-2 and playerX-1, for rows
+            // playerY to playerY+4. The score looks at playerX-1.
+            current1 = maze[playerY, playerX - 1];
             current2 = maze[playerY + 1, playerX - 1];
             current3 = maze[playerY + 2, playerX - 1];
             current4 = maze[playerY + 3, playerX - 1];
             current5 = maze[playerY + 4, playerX - 1];
-            if ((current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
+            if (isFloor(maze, playerX - 2, playerY, 2, 5) && (current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
             {
                 eraseplayer(player, ref playerX, ref playerY);
                 playerX -= 1;
@@ -286,9 +303,9 @@ namespace game
             char current4;
             char current5;
             char current6;
-            current1 = maze[playerY, playerX];
+            current1 = maze[playerY, playerX + 7];
             // Moving right checks column playerX+7, the column just past the 7-column sprite, for
-            // rows playerY+1 to playerY+5.
+            // rows playerY to playerY+4. The score also looks at row playerY+5.
             current2 = maze[playerY + 1, playerX + 7];
             current3 = maze[playerY + 2, playerX + 7];
             current4 = maze[playerY + 3, playerX + 7];
@@ -343,7 +360,7 @@ namespace game
             int row = 0;
             while ((line = sr.ReadLine()) != null)
             {
-                for (int col = 0; col < 6; col++)
+                for (int col = 0; col < 7; col++)
                 {
                     enemy[row, col] = line[col];
                 }

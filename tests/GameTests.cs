@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -87,7 +88,7 @@ namespace game.Tests
         // DRAWS A SPRITE LINE AT COLUMN x WHEN ROW i OF THE SPRITE FALLS ON THIS LINE.
         static string Draw(string line, string[] sprite, int x, int i)
         {
-            return i >= 0 && i < 5 ? line.Remove(x, 6).Insert(x, sprite[i]) : line;
+            return i >= 0 && i < 5 ? line.Remove(x, 7).Insert(x, sprite[i]) : line;
         }
 
         [Fact]
@@ -114,7 +115,7 @@ namespace game.Tests
             string[] screen = game.Screen();
             for (int i = 0; i < 5; i++)
             {
-                Assert.Equal(player[i], screen[10 + i].Substring(4, 6));
+                Assert.Equal(player[i], screen[10 + i].Substring(4, 7));
             }
             Assert.Equal(new string(' ', 7), screen[8].Substring(3, 7));
         }
@@ -125,6 +126,11 @@ namespace game.Tests
             using Terminal game = new Terminal();
             game.Press('A');
             Assert.Equal("Score: -1", game.Screen()[13].Substring(103, 9));
+            game.Press('A');
+            Assert.Equal("Score: 0 ", game.Screen()[13].Substring(103, 9));
+            // THE ROWS CROSSED ARE CLEARED, SO GOING BACK DOWN AND UP AGAIN SCORES NOTHING.
+            game.Press('B');
+            game.Press('B');
             game.Press('A');
             Assert.Equal("Score: 0 ", game.Screen()[13].Substring(103, 9));
         }
@@ -176,6 +182,14 @@ namespace game.Tests
         {
             Assert.Equal((10 + dx, 10 + dy, 0), Move(name, Maze(dx, dy, ' ', ' ')));
             Assert.Equal((10, 10, 0), Move(name, Maze(dx, dy, '#', '#')));
+            // A WALL IN ANY ONE CELL THAT THE MOVED SPRITE WOULD NEWLY COVER BLOCKS THE MOVE.
+            char[,] walls = Maze(dx, dy, '#', '#');
+            foreach (int cell in Enumerable.Range(0, 32 * 103).Where(cell => walls[cell / 103, cell % 103] == '#'))
+            {
+                char[,] maze = Maze(dx, dy, ' ', ' ');
+                maze[cell / 103, cell % 103] = '#';
+                Assert.Equal((10, 10, 0), Move(name, maze));
+            }
         }
 
         [Theory]
