@@ -166,7 +166,7 @@ namespace game
             current5 = maze[playerY - 1, playerX + 4];
             // Only space, comma and dot count as open floor. Any other character in the two rows
             // above the full 7-column sprite blocks the move, and nothing changes.
-            if (isFloor(maze, playerX, playerY - 2, 7, 2) && (current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
+            if (isFloor(maze, playerX, playerY - 2, 7, 2))
             {
                 eraseplayer(player, ref playerX, ref playerY);
                 playerY -= 1;
@@ -238,7 +238,7 @@ namespace game
             current3 = maze[playerY + 6, playerX + 2];
             current4 = maze[playerY + 6, playerX + 3];
             current5 = maze[playerY + 6, playerX + 4];
-            if (isFloor(maze, playerX, playerY + 5, 7, 2) && (current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
+            if (isFloor(maze, playerX, playerY + 5, 7, 2))
             {
                 eraseplayer(player, ref playerX, ref playerY);
                 playerY += 1;
@@ -274,7 +274,7 @@ namespace game
             current3 = maze[playerY + 2, playerX - 1];
             current4 = maze[playerY + 3, playerX - 1];
             current5 = maze[playerY + 4, playerX - 1];
-            if (isFloor(maze, playerX - 2, playerY, 2, 5) && (current1 == ' ' || current1 == ',' || current1 == '.') && (current2 == ' ' || current2 == ',' || current2 == '.') && (current3 == ' ' || current3 == ',' || current3 == '.') && (current4 == ' ' || current4 == ',' || current4 == '.') && (current5 == ' ' || current5 == ',' || current5 == '.'))
+            if (isFloor(maze, playerX - 2, playerY, 2, 5))
             {
                 eraseplayer(player, ref playerX, ref playerY);
                 playerX -= 1;
