@@ -176,12 +176,12 @@ namespace game
                 if (current1 == '.' && current2 == '.' && current3 == '.' && current4 == '.' && current5 == '.')
                 {
 
-                    calculateScore();
+                    increaseScore();
                 }
                 if (current1 == ',' && current2 == ',' && current3 == ',' && current4 == ',' && current5 == ',')
                 {
 
-                    calculateScore1();
+                    decreaseScore();
                 }
 
 
@@ -245,12 +245,12 @@ namespace game
                 if (current1 == '.' && current2 == '.' && current3 == '.' && current4 == '.' && current5 == '.')
                 {
 
-                    calculateScore();
+                    increaseScore();
                 }
                 if (current1 == ',' && current2 == ',' && current3 == ',' && current4 == ',' && current5 == ',')
                 {
 
-                    calculateScore1();
+                    decreaseScore();
                 }
                 Console.SetCursorPosition(playerX, playerY);
                 eraseplayer(player, ref playerX, ref playerY);
@@ -281,12 +281,12 @@ namespace game
                 if (current1 == '.' && current2 == '.' && current3 == '.' && current4 == '.' && current5 == '.')
                 {
 
-                    calculateScore();
+                    increaseScore();
                 }
                 if (current1 == ',' && current2 == ',' && current3 == ',' && current4 == ',' && current5 == ',')
                 {
 
-                    calculateScore1();
+                    decreaseScore();
                 }
                 Console.SetCursorPosition(playerX, playerY);
                 eraseplayer(player, ref playerX, ref playerY);
@@ -320,12 +320,12 @@ namespace game
                 if (current1 == '.' && current2 == '.' && current3 == '.' && current4 == '.' && current5 == '.' && current6 == '.')
                 {
 
-                    calculateScore();
+                    increaseScore();
                 }
                 if (current1 == ',' && current2 == ',' && current3 == ',' && current4 == ',' && current5 == ',' && current6 == ',')
                 {
 
-                    calculateScore1();
+                    decreaseScore();
                 }
                 Console.SetCursorPosition(playerY, playerX);
                 eraseplayer(player, ref playerX, ref playerY);
@@ -342,12 +342,12 @@ namespace game
             Console.WriteLine("Score: " + score + " ");
         }
         // SCORE+1
-        static void calculateScore()
+        static void increaseScore()
         {
             score += 1;
         }
         // SCORE-1
-        static void calculateScore1()
+        static void decreaseScore()
         {
             // Lowers the score by one. It is called only when a full probed row is commas.
             score = score - 1;
