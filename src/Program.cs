@@ -400,8 +400,7 @@ namespace game
             // A new Random is created per call and seeded from the clock, so calls made close
             // together can return the same value. The result is 0 to 3.
             Random random = new Random();
-            int random1 = random.Next(4);
-            return random1;
+            return random.Next(4);
         }
     }
 }
